@@ -523,16 +523,16 @@ namespace Welririx.Billing
 								Converter.CastToString(drCollectionsTemplateLists["value"]), string.Empty));
 						}
 					}
-				}
-				else {
-					// 47000 is read from r; it is the only result code that triggers the
-					// "FILENOTFOUND" warning.
-					if (r.Code == 47000) {
-						r = this.DisplayMessage("FILENOTFOUND", CmdShowMessageBox.MessageBoxType.WARNING);
-					}
 					else {
-						r += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error,
-							"General Error to Populate CollectionsExportTemplate in PopulateCollectionsExportTemplateDropDownBox().");
+						// 47000 is read from r; it is the only result code that triggers the
+						// "FILENOTFOUND" warning.
+						if (r.Code == 47000) {
+							r = this.DisplayMessage("FILENOTFOUND", CmdShowMessageBox.MessageBoxType.WARNING);
+						}
+						else {
+							r += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error,
+								"General Error to Populate CollectionsExportTemplate in PopulateCollectionsExportTemplateDropDownBox().");
+						}
 					}
 				}
 			}
