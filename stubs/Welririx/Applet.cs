@@ -40,6 +40,13 @@ namespace Welririx.UI.Web {
 			get { return Page.Descendants(Page); }
 		}
 
+		/// <summary>
+		/// The window's grid.
+		/// </summary>
+		internal Grid Grid {
+			get { return (Grid)AllControls.Find(delegate(Control c) { return c is Grid; }); }
+		}
+
 		protected virtual Result SetDefaultValues() {
 			return Result.Success;
 		}
@@ -152,29 +159,19 @@ namespace Welririx.UI.Web {
 		}
 
 		/// <summary>
-		/// Copies component values into the bound controls; an empty default shows as empty.
+		/// Copies component values into the bound controls (an empty default shows as empty), or
+		/// the bound controls' values into the components.
 		/// </summary>
-		internal void ControlsFromComponents() {
+		internal void CopyBindings(bool p_bToControls) {
 			foreach (Control control in AllControls) {
 				IBoundControl bound = control as IBoundControl;
 				object objTarget = null;
 				PropertyInfo property = (bound == null || bound.BindName == null) ? null : ResolveBinding(bound.BindName, out objTarget);
-				if (property != null) {
+				if (property != null && p_bToControls) {
 					object objValue = property.GetValue(objTarget, null);
 					bound.Value = (NullDefault.IntDefault.Equals(objValue)) ? string.Empty : Converter.CastToString(objValue);
 				}
-			}
-		}
-
-		/// <summary>
-		/// Copies the bound controls' values into the components.
-		/// </summary>
-		internal void ComponentsFromControls() {
-			foreach (Control control in AllControls) {
-				IBoundControl bound = control as IBoundControl;
-				object objTarget = null;
-				PropertyInfo property = (bound == null || bound.BindName == null) ? null : ResolveBinding(bound.BindName, out objTarget);
-				if (property != null && property.CanWrite) {
+				else if (property != null && property.CanWrite) {
 					property.SetValue(objTarget, (property.PropertyType == typeof(int))
 						? (object)Converter.CastToInt(bound.Value) : Convert.ChangeType(bound.Value ?? string.Empty, property.PropertyType), null);
 				}

@@ -32,10 +32,6 @@ namespace Welririx.Search {
 			return OpenModalWindow(p_sPageUrl, 0, 0, Path.GetFileNameWithoutExtension(p_sPageUrl).Trim());
 		}
 
-		private Grid SearchGrid {
-			get { return (Grid)AllControls.Find(delegate(Control c) { return c is Grid; }); }
-		}
-
 		/// <summary>
 		/// Runs the grid's SelectCommand with the fixed criteria and, for each filled SearchEdit_
 		/// box with a BindName, "ends with" its text; then loads the grid.
@@ -50,7 +46,7 @@ namespace Welririx.Search {
 					criteria.Add(new IDOperativeByCommonID(string.Empty, searchEdit.BindName, ComparisonOperator.EndsWith, searchEdit.Text));
 				}
 			}
-			Grid grid = SearchGrid;
+			Grid grid = Grid;
 			DataTablePager dtRows = new DataTablePager();
 			DataAccess.Fill(dtRows, grid.SelectCommand, criteria);
 			if (grid.State == null) {
@@ -73,7 +69,7 @@ namespace Welririx.Search {
 		/// Hands the grid state with the ticked row to the caller.
 		/// </summary>
 		public Result OnSelect() {
-			GridState state = SearchGrid.State;
+			GridState state = Grid.State;
 			if (state == null || state.SelectedRows.Count == 0) {
 				return new Result(this, 0, ResultSeverity.Error, "No row is ticked.");
 			}

@@ -83,7 +83,7 @@ namespace Welririx.UI.Web {
 					r += (Result)method.Invoke(p_Applet, args);
 					if (Windows.Contains(p_Applet)) {
 						r += p_Applet.InitialLoad();
-						p_Applet.ControlsFromComponents();
+						p_Applet.CopyBindings(true);
 						SearchApplet search = p_Applet as SearchApplet;
 						if (search != null && search.m_bSearchOnLoad) {
 							r += search.PerformSearch();
@@ -123,7 +123,7 @@ namespace Welririx.UI.Web {
 			if (string.IsNullOrEmpty(p_sRuleId)) {
 				return Result.Success;
 			}
-			p_Applet.ComponentsFromControls();
+			p_Applet.CopyBindings(false);
 			MethodInfo rule = p_Applet.GetType().GetMethod(p_sRuleId);
 			return (Result)rule.Invoke(p_Applet, (rule.GetParameters().Length > 0) ? new object[] { p_Args } : null);
 		}
@@ -153,15 +153,11 @@ namespace Welririx.UI.Web {
 			return RunRule(Current, button.RuleId);
 		}
 
-		private static Grid CurrentGrid() {
-			return (Grid)Current.AllControls.Find(delegate(Control c) { return c is Grid; });
-		}
-
 		/// <summary>
 		/// Ticks grid row p_iRow (1-based).
 		/// </summary>
 		public static Result Select(int p_iRow) {
-			GridState state = CurrentGrid().State;
+			GridState state = Current.Grid.State;
 			state.SelectedRows.Clear();
 			state.SelectedRows.Add(state.Rows[p_iRow - 1]);
 			return Result.Success;
@@ -169,24 +165,24 @@ namespace Welririx.UI.Web {
 
 		public static Result DoubleClick(int p_iRow) {
 			Select(p_iRow);
-			return RunRule(Current, CurrentGrid().OnDoubleClickRuleId);
+			return RunRule(Current, Current.Grid.OnDoubleClickRuleId);
 		}
 
 		public static Result Edit(int p_iRow) {
-			return RunRule(Current, CurrentGrid().OnEditRuleId, CurrentGrid().State.Rows[p_iRow - 1].Key);
+			return RunRule(Current, Current.Grid.OnEditRuleId, Current.Grid.State.Rows[p_iRow - 1].Key);
 		}
 
 		/// <summary>
 		/// Drops the row, puts its key into DeletedKeys and runs the grid's delete rule.
 		/// </summary>
 		public static Result Delete(int p_iRow) {
-			GridState state = CurrentGrid().State;
+			GridState state = Current.Grid.State;
 			GridState.GridRow row = state.Rows[p_iRow - 1];
 			state.Rows.Remove(row);
 			state.SelectedRows.Remove(row);
 			state.DeletedKeys.Clear();
 			state.DeletedKeys.Add(row.Key);
-			return RunRule(Current, CurrentGrid().OnDeleteRuleId);
+			return RunRule(Current, Current.Grid.OnDeleteRuleId);
 		}
 
 		/// <summary>
