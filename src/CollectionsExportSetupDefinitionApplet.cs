@@ -30,7 +30,7 @@ namespace Welririx.Billing
 		private const string m_SVCOLLECTIONAGENCYIDENTITYKEY = "CollectionsAgencyIdentityKey";
 		
 		private const string m_CollectionsExportSetup = "CollectionsExportSetup";
-		private const string m_FIleDirectoryApplet = "Welririx.Core.DataOutput.DirectoryFolderPathSearchApplet";
+		private const string m_FileDirectoryApplet = "Welririx.Core.DataOutput.DirectoryFolderPathSearchApplet";
 		private const string m_CollectionsScheme = "CollectionsScheme";
 
 		private const string m_CollectionsExportSetupMoniker = "Welririx.Billing.CollectionsExportSetup";
@@ -44,7 +44,7 @@ namespace Welririx.Billing
 		private const string m_EBDescription = "ebCollectionsExportSetupDescription";
 		private const string m_DDExportFileTemplate = "ddExportFileTemplate";
 		
-		private const string m_EditBoxReceivedByName = "ebCollectionAgencyFullName";
+		private const string m_EBCollectionAgencyFullName = "ebCollectionAgencyFullName";
 		/// <summary>
 		/// Start folder for the directory picker when the setup has no export path yet.
 		/// </summary>
@@ -215,7 +215,7 @@ namespace Welririx.Billing
 						this.SaveStateValue(m_SVCOLLECTIONAGENCYIDENTITYKEY, 
 												objCollectionsExportSetup.CollectionsAgency.IdentityKey);
 						//Display the collections agency name
-						EditBox ebCollectionAgencyFullName = this.FindControl(m_EditBoxReceivedByName) as EditBox;
+						EditBox ebCollectionAgencyFullName = this.FindControl(m_EBCollectionAgencyFullName) as EditBox;
 						if (ebCollectionAgencyFullName != null) {
 							// Two spaces join the names here, while the lookup grid uses one.
 							ebCollectionAgencyFullName.Text = (objCollectionsExportSetup.CollectionsAgency.FirstName + "  " + 
@@ -303,11 +303,11 @@ namespace Welririx.Billing
 			if (objCollectionsExportSetup != null) {
 				// Opens the picker at the current path, or at the default folder when none is set.
 				if (objCollectionsExportSetup.ExportDirectoryPath != NullDefault.StringDefault) {
-					r += this.CallChildApplet(m_FIleDirectoryApplet, 
+					r += this.CallChildApplet(m_FileDirectoryApplet, 
 						new EventDelegate(this.OnCloseExportDirectoryPath), objCollectionsExportSetup.ExportDirectoryPath);
 				}
 				else {
-					r += this.CallChildApplet(m_FIleDirectoryApplet, 
+					r += this.CallChildApplet(m_FileDirectoryApplet, 
 						new EventDelegate(this.OnCloseExportDirectoryPath), m_DEFAULTDIRECTORY);
 				}
 			}
@@ -394,7 +394,7 @@ namespace Welririx.Billing
 						if (r.IsSuccess) {
 							r += objContactIdentity.LoadByKey();
 							if (r.IsSuccess) {
-								r += this.SetControlValueContaining(m_EditBoxReceivedByName, objContactIdentity.FullName);
+								r += this.SetControlValueContaining(m_EBCollectionAgencyFullName, objContactIdentity.FullName);
 							}
 						}
 					}

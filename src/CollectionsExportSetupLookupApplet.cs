@@ -50,7 +50,7 @@ namespace Welririx.Billing {
 		private const string m_SVIsChildApplet = "IsChildApplet";
 
 		private const string m_COLLECTIONEXPORTSETUPMoniker = "Welririx.Billing.CollectionsExportSetup";
-		private const string m_COLLECTIONEXPORTSETUPEDEFINITIONApplet = "Welririx.Billing.CollectionsExportSetupDefinitionApplet";
+		private const string m_COLLECTIONEXPORTSETUPDEFINITIONApplet = "Welririx.Billing.CollectionsExportSetupDefinitionApplet";
 
 		/// <summary>
 		/// Returns the relative path of the associated user control (*.ascx).
@@ -153,7 +153,7 @@ namespace Welririx.Billing {
 				if (!bIsChildApplet) {
 					if (r.IsSuccess) {
 						r += SetNavigationBarButtons();
-						r += DiasbleGridDoubleClick();
+						r += DisableGridDoubleClick();
 					}
 				}
 				else {
@@ -171,38 +171,38 @@ namespace Welririx.Billing {
 		/// Override this methods to fetch data and populate grid.
 		/// </summary>
 		/// <param name="dtCollectionsExportSetup"></param>
-		/// <param name="gsCollectionsExprotGRID"></param>
+		/// <param name="gsCollectionsExportGrid"></param>
 		/// <returns>Result</returns>
-		protected override Result LoadGridData(DataTablePager dtCollectionsExportSetup, GridState gsCollectionsExprotGRID) {
+		protected override Result LoadGridData(DataTablePager dtCollectionsExportSetup, GridState gsCollectionsExportGrid) {
 			Result r = Result.Success;
 
 			// One component is reused for every row; each LoadByKey overwrites the previous row's
 			// values before they are read.
 			ICollectionsExportSetup objCollectionsExportSetup = NewComponent(m_COLLECTIONEXPORTSETUPMoniker, CurrentUser) as ICollectionsExportSetup;
 			if (objCollectionsExportSetup != null) {
-				DataTable dtClExportSetupScheme = new DataTable();
+				DataTable dtTemplateList = new DataTable();
 				// The template list is loaded once per grid fill and then searched per row, rather
 				// than reloaded for each row.
-				r += objCollectionsExportSetup.LoadCollectionsExportTemplateList(ref dtClExportSetupScheme);
+				r += objCollectionsExportSetup.LoadCollectionsExportTemplateList(ref dtTemplateList);
 				if (r.IsSuccess) {
-					foreach (DataRow drCollectionsscheme in dtCollectionsExportSetup.Rows) {
+					foreach (DataRow drCollectionsExportSetup in dtCollectionsExportSetup.Rows) {
 						// Column 0 of each result row is taken as the setup key.
-						objCollectionsExportSetup.CollectionsExportSetupKey = Converter.CastToInt(drCollectionsscheme[0]);
+						objCollectionsExportSetup.CollectionsExportSetupKey = Converter.CastToInt(drCollectionsExportSetup[0]);
 						r += objCollectionsExportSetup.LoadByKey();
 						// A row whose setup fails to load keeps its raw values, but the failure is
 						// added to r and later stops the base grid load.
 						if (r.IsSuccess) {
-							drCollectionsscheme["FullName"] = objCollectionsExportSetup.CollectionsAgency.FirstName + " "
+							drCollectionsExportSetup["FullName"] = objCollectionsExportSetup.CollectionsAgency.FirstName + " "
 															+ objCollectionsExportSetup.CollectionsAgency.LastName;
 							// Single quotes are doubled so a template file name containing an
 							// apostrophe does not break the DataTable filter expression.
-							DataRow[] drSelectRows = dtClExportSetupScheme.Select("value='" + Convert.ToString(drCollectionsscheme["ExportTemplateFile"]).Replace("'", "''") + "'");
+							DataRow[] drSelectRows = dtTemplateList.Select("value='" + Convert.ToString(drCollectionsExportSetup["ExportTemplateFile"]).Replace("'", "''") + "'");
 							// A file name with no matching template keeps its stored value in the
 							// grid cell.
 							if (drSelectRows.Length > 0) {
 								// The row shows the template id found for the stored file name,
 								// not the file name itself.
-								drCollectionsscheme["ExportTemplateFile"] = drSelectRows[0]["id"];
+								drCollectionsExportSetup["ExportTemplateFile"] = drSelectRows[0]["id"];
 							}
 						}
 					}
@@ -215,7 +215,7 @@ namespace Welririx.Billing {
 			if (r.IsSuccess) {
 				// The grid is bound only if every row was enriched; one failure leaves the grid
 				// unfilled.
-				r += base.LoadGridData(dtCollectionsExportSetup, gsCollectionsExprotGRID);
+				r += base.LoadGridData(dtCollectionsExportSetup, gsCollectionsExportGrid);
 			}			
 			return r;
 		}
@@ -227,7 +227,7 @@ namespace Welririx.Billing {
 		public Result OnClickAddCollectioExportSetupCode() {
 			Result r = Result.Success;
 			
-			r += CallChildApplet(m_COLLECTIONEXPORTSETUPEDEFINITIONApplet,
+			r += CallChildApplet(m_COLLECTIONEXPORTSETUPDEFINITIONApplet,
 									new EventDelegate(OnCloseCollectionExportSetupDefinition),
 									NullDefault.IntDefault);
 			return r;
@@ -307,7 +307,7 @@ namespace Welririx.Billing {
 			if (p_objParamKey.Length > 0) {
 				int iCollectionExportSetupKey = Converter.CastToInt(p_objParamKey[0]); 
 				if (iCollectionExportSetupKey != NullDefault.IntDefault) {
-					r += CallChildApplet(m_COLLECTIONEXPORTSETUPEDEFINITIONApplet, 
+					r += CallChildApplet(m_COLLECTIONEXPORTSETUPDEFINITIONApplet, 
 						new EventDelegate(this.OnCloseCollectionExportSetupDefinition), iCollectionExportSetupKey);
 				}
 				else {
@@ -359,7 +359,7 @@ namespace Welririx.Billing {
 		/// This method disables the DoubleClick for the Grid
 		/// </summary>
 		/// <returns></returns>
-		private Result DiasbleGridDoubleClick() {
+		private Result DisableGridDoubleClick() {
 			Result r = Result.Success;
 
 			Grid objGrid = base.FindControl(m_COLLECTIONEXPORTSETUPGrid) as Grid;
