@@ -524,9 +524,9 @@ namespace Welririx.Billing
 						}
 					}
 					else {
-						// 47000 is read from r; it is the only result code that triggers the
+						// A missing template list is the only result code that triggers the
 						// "FILENOTFOUND" warning.
-						if (r.Code == 47000) {
+						if (r.Code == CollectionsExportSetup.ResultCodes.NOTFOUNDTemplateList) {
 							r = this.DisplayMessage("FILENOTFOUND", CmdShowMessageBox.MessageBoxType.WARNING);
 						}
 						else {

@@ -384,7 +384,7 @@ namespace Welririx.Billing {
 				// Every control in the bar is cast to Button; a control of any other type would
 				// throw here.
 				foreach (Button button in objNavBar.Controls) {
-					if (button.ID.ToString().Equals("SearchSelectButton")) {
+					if (button.ID.Equals("SearchSelectButton")) {
 						button.Visible = false;
 					}
 				}
