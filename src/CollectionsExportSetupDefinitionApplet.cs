@@ -524,7 +524,7 @@ namespace Welririx.Billing
 						}
 					}
 					else {
-						// A missing template list is the only result code that triggers the
+						// The missing-template-list code is the only result code that triggers the
 						// "FILENOTFOUND" warning.
 						if (r.Code == CollectionsExportSetup.ResultCodes.NOTFOUNDTemplateList) {
 							r = this.DisplayMessage("FILENOTFOUND", CmdShowMessageBox.MessageBoxType.WARNING);
